@@ -1,0 +1,13 @@
+namespace Common
+{
+    public enum RuntimeMode
+    {
+        Editor,
+        Runtime
+    }
+
+    public interface IRuntime
+    {
+        RuntimeMode Mode { get; set; }
+    }
+}

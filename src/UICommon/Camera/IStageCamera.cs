@@ -1,0 +1,7 @@
+namespace UICommon.Camera
+{
+    public interface IStageCamera
+    {
+        UnityEngine.Camera Cameara { get; }
+    }
+}
