@@ -151,7 +151,7 @@ namespace CanvasControl.Tests
         }
 
         [Fact]
-        public void ScalerSettingsReachTheScalerAndRefreshForcesPixelSize()
+        public void ScalerSettingsReachTheScalerAndSurviveRefresh()
         {
             var control = Create(RuntimeMode.Editor);
             var scaler = control.GetComponent<CanvasScaler>();
@@ -165,8 +165,7 @@ namespace CanvasControl.Tests
             Assert.Equal(0.5f, scaler.matchWidthOrHeight);
 
             control.Initialize(RenderSpace.D3);
-            Assert.Equal(CanvasScaler.ScaleMode.ConstantPixelSize, scaler.uiScaleMode);
-            Assert.Equal(CanvasScaler.ScaleMode.ScaleWithScreenSize, control.ScaleMode);
+            Assert.Equal(CanvasScaler.ScaleMode.ScaleWithScreenSize, scaler.uiScaleMode);
         }
 
         [Fact]

@@ -199,9 +199,7 @@ namespace CanvasControl
             set
             {
                 this._scaleMode = value;
-                // Only this setter and the one below write these values to the scaler;
-                // SetCanvasScaler later resets the scale mode on every refresh without changing
-                // the stored field.
+                // SetCanvasScaler applies the stored mode again on every refresh.
                 _scaler.uiScaleMode = this._scaleMode;
             }
         }
@@ -321,9 +319,8 @@ namespace CanvasControl
         private void SetCanvasScaler()
         {
             var scaler = this.gameObject.GetComponent<CanvasScaler>();
-            // Forces constant pixel size with factor 1 and 100 pixels per unit on each refresh,
-            // overriding any ScaleMode set earlier.
-            scaler.uiScaleMode = CanvasScaler.ScaleMode.ConstantPixelSize;
+            // Applies the stored ScaleMode with factor 1 and 100 pixels per unit on each refresh.
+            scaler.uiScaleMode = this._scaleMode;
             scaler.scaleFactor = 1f;
             scaler.referencePixelsPerUnit = 100f;
         }
