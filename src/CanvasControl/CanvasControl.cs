@@ -35,8 +35,7 @@ namespace CanvasControl
             this._raycaster.blockingObjects = GraphicRaycaster.BlockingObjects.TwoD | GraphicRaycaster.BlockingObjects.ThreeD;
 
 
-            var container = DependencyInjection.Container;
-            this._sceneManager = container.Resolve<ISceneManager>();
+            this._sceneManager = DependencyInjection.Container.Resolve<ISceneManager>();
 
             // Raised last, so subscribers see the canvas, scaler, raycaster and scene manager
             // already in place.

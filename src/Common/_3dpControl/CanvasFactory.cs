@@ -18,8 +18,7 @@ namespace Common._3dpControl
         public IControl Create()
         {
             GameObject go = new GameObject("CanvasControl");
-            var result = Mount(go);
-            return result;
+            return Mount(go);
         }
 
         public IControl Mount(GameObject controlTemplate)
